@@ -45,7 +45,7 @@ namespace Extended_Bullet
 
         public override void SpawnSetup() {
             base.SpawnSetup();
-            ReadFormXML();
+            ReadFromXML();
         }
 
         public override void Tick() {
@@ -154,7 +154,7 @@ namespace Extended_Bullet
         {
         }
 
-        private void ReadFormXML() {
+        private void ReadFromXML() {
             var extended = def as NewThingDefs;
             if (extended != null) {
                 if (extended.RotationSpeed != 0)
